@@ -5,6 +5,7 @@ using System.Data;
 using System.Web.UI;
 using System.Configuration;
 using System.Web.UI.WebControls;
+using BusinessLogicLayer;
 #endregion
 
 public partial class management_RMSFeeAdd : System.Web.UI.Page, System.Web.UI.ICallbackEventHandler

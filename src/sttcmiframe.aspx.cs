@@ -8,6 +8,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
+using BusinessLogicLayer;
 
 public partial class management_Sttcmiframe : System.Web.UI.Page
 {
