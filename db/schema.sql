@@ -43,8 +43,9 @@ begin
     if $1 = 'InsertIFS' then
         insert into Master_IFS (IFS_Name, IFS_Code, IFS_DOInc, IFS_FaceValue, IFS_Currency, IFS_Units, IFS_FundInvested,
             IFS_CurrentValue, IFS_NAV, IFS_CreateUser, IFS_CreateTime)
-        values ($4, $5, to_timestamp($6, 'DD-MM-YYYY'), $7::numeric, $8::int, $9::numeric, $10::numeric, $11::numeric,
-            $12::numeric, $3::int, localtimestamp);
+        values ($4, $5, to_timestamp(nullif($6, ''), 'DD-MM-YYYY'), nullif($7, '')::numeric, nullif($8, '')::int,
+            nullif($9, '')::numeric, nullif($10, '')::numeric, nullif($11, '')::numeric, nullif($12, '')::numeric,
+            $3::int, localtimestamp);
     elsif $1 = 'DeleteIFS' then
         delete from Master_IFS m where m.IFS_ID = $2::int;
     end if;

@@ -57,7 +57,13 @@ namespace DevExpress.Web.ASPxGridView
         public int DisplayIndex { get { return DataItemIndex; } }
     }
 
-    public class GridViewEditFormTemplateContainer : Control, INamingContainer { }
+    /// <summary>The new row's form: its data item is empty, so binding it only loads its list editors.</summary>
+    public class GridViewEditFormTemplateContainer : Control, INamingContainer, IDataItemContainer
+    {
+        public object DataItem { get { return null; } }
+        public int DataItemIndex { get { return -1; } }
+        public int DisplayIndex { get { return -1; } }
+    }
 
     public class GridViewTemplates
     {
@@ -120,13 +126,14 @@ namespace DevExpress.Web.ASPxGridView
         protected override void OnInit(EventArgs e)
         {
             base.OnInit(e);
-            // The client keeps the grid's state (filter row, sorting, new-row form, filter) in a hidden field.
-            string[] state = (Page.Request.Form[StateField] ?? "").Split(new[] { '|' }, 4);
-            if (state.Length < 4) return;
+            // The client keeps the grid's state (filter row, sorting, new-row form, shown columns, filter) in a hidden field.
+            string[] state = (Page.Request.Form[StateField] ?? "").Split(new[] { '|' }, 5);
+            if (state.Length < 5) return;
             Settings.ShowFilterRow = state[0] == "1";
             sort = state[1];
             if (state[2] == "1") AddNewRow();
-            FilterExpression = state[3];
+            for (int i = 0; i < Columns.Count && i < state[3].Length; i++) Columns[i].Visible = state[3][i] == '1';
+            FilterExpression = state[4];
         }
 
         protected override void PerformDataBinding(IEnumerable data)
@@ -149,16 +156,9 @@ namespace DevExpress.Web.ASPxGridView
                 editForm = new GridViewEditFormTemplateContainer { ID = "EditForm" };
                 Templates.EditForm.InstantiateIn(editForm);
                 Controls.Add(editForm);
-                BindLists(editForm);
+                editForm.DataBind();
             }
             return editForm == null || id == null ? null : editForm.FindControl(id);
-        }
-
-        // The form's list editors load their items; the new row itself has no data to bind.
-        static void BindLists(Control parent)
-        {
-            foreach (Control child in parent.Controls)
-                if (child is DataBoundControl) child.DataBind(); else BindLists(child);
         }
 
         /// <summary>The visible data columns and the rows they show, filtered and sorted as on screen.</summary>
@@ -196,7 +196,8 @@ namespace DevExpress.Web.ASPxGridView
             List<object> rows = Rows();
             List<GridViewColumn> columns = Columns.Where(c => c.Visible).ToList();
             w.Write("<div id=\"" + ClientID + "\"><input type=\"hidden\" name=\"" + StateField + "\" value=\""
-                + HttpUtility.HtmlAttributeEncode((Settings.ShowFilterRow ? "1" : "0") + "|" + sort + "|" + (editingNew ? "1" : "0") + "|" + FilterExpression) + "\" />");
+                + HttpUtility.HtmlAttributeEncode((Settings.ShowFilterRow ? "1" : "0") + "|" + sort + "|" + (editingNew ? "1" : "0") + "|"
+                + string.Concat(Columns.Select(c => c.Visible ? "1" : "0")) + "|" + FilterExpression) + "\" />");
             w.Write("<table class=\"dxgvTable\" border=\"1\" cellspacing=\"0\" cellpadding=\"3\"><tr>");
             foreach (GridViewColumn c in columns)
             {

@@ -101,6 +101,7 @@ namespace DevExpress.Web.ASPxTabControl
     public class ASPxPageControl : WebControl
     {
         public TabPageCollection TabPages { get { return new TabPageCollection(Controls.OfType<TabPage>()); } }
+        protected override HtmlTextWriterTag TagKey { get { return HtmlTextWriterTag.Div; } }
 
         protected override void RenderContents(HtmlTextWriter writer)
         {
