@@ -14,14 +14,11 @@ namespace DevExpress.Web.ASPxEditors
         public ListEditItem(string text, object value) { Text = text; Value = value; }
         public string Text { get; set; }
         public object Value { get; set; }
-    }
 
-    public class ListEditItemCollection
-    {
-        readonly ListItemCollection items;
-        internal ListEditItemCollection(ListItemCollection items) { this.items = items; }
-        public int Count { get { return items.Count; } }
-        public void Insert(int index, ListEditItem item) { items.Insert(index, new ListItem(item.Text, Convert.ToString(item.Value))); }
+        public static implicit operator ListItem(ListEditItem item)
+        {
+            return new ListItem(item.Text, Convert.ToString(item.Value));
+        }
     }
 
     /// <summary>A drop-down list bound by DataSourceID (TextField, ValueField); Callback refills it from the client.</summary>
@@ -39,29 +36,23 @@ namespace DevExpress.Web.ASPxEditors
             set { ViewState["ClientEnabled"] = value; }
         }
 
-        public new ListEditItemCollection Items { get { return new ListEditItemCollection(base.Items); } }
-
-        public new ListEditItem SelectedItem
-        {
-            get { ListItem item = base.SelectedItem; return item == null ? null : new ListEditItem(item.Text, item.Value); }
-        }
-
         public object Value
         {
-            get { ListEditItem item = SelectedItem; return item == null ? null : item.Value; }
-            set { Select(base.Items.FindByValue(Convert.ToString(value))); }
+            get { return SelectedItem == null ? null : SelectedItem.Value; }
+            set { Select(() => Items.FindByValue(Convert.ToString(value))); }
         }
 
         public override string Text
         {
-            get { return base.SelectedItem == null ? "" : base.SelectedItem.Text; }
-            set { Select(base.Items.FindByText(value)); }
+            get { return SelectedItem == null ? "" : SelectedItem.Text; }
+            set { Select(() => Items.FindByText(value)); }
         }
 
-        void Select(ListItem item)
+        void Select(Func<ListItem> find)
         {
             EnsureDataBound();
             ClearSelection();
+            ListItem item = find();
             if (item != null) item.Selected = true;
         }
 
