@@ -114,7 +114,7 @@ insert into config_spreadrates (SpreadRates_Type, SpreadRates_CustomerID, Spread
     SpreadRates_ProductID, SpreadRates_FromDate, SpreadRates_Basis, SpreadRates_Rate, SpreadRates_CreateUser)
     values ('C', 'CLT0000001', '3', 'A', 0, '2026-01-01', 'F', 2.5, 1),
            ('C', 'CLT0000001', '3', 'S', 1, '2026-02-01', 'P', 0.05, 1),
-           ('G', 'SG001', '3', 'A', 0, '2026-01-01', 'F', 1.75, 1);
+           ('G', 'SG001', '3', 'A', 0, '2026-01-01', 'F', 1.75, 1), ('C', 'CLT0000002', '3', 'A', 0, '2026-01-01', 'F', 1, 1);
 
 -- add/edit: 1 when the customer or group already has a rate for that segment, product and date, else 2
 create function Insert_SpreadRates(CustomerGroupId varchar, SegmentId varchar, SpreadRateType varchar,

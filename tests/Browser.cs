@@ -33,17 +33,19 @@ public class Browser
         {
             string Attr(string a) => WebUtility.HtmlDecode(Regex.Match(m.Value, "\\b" + a + "=\"([^\"]*)\"").Groups[1].Value);
             if (Attr("name") == "" || m.Value.Contains("disabled=") || (Regex.IsMatch(m.Value, "type=\"(radio|checkbox)\"") && !m.Value.Contains("checked")) || Regex.IsMatch(m.Value, "type=\"(submit|file)\"")) continue;
-            var option = Regex.Match(m.Value, "<option selected=\"selected\" value=\"([^\"]*)\"|<option value=\"([^\"]*)\"");
-            Fields[Attr("name")] = m.Value.StartsWith("<select") ? WebUtility.HtmlDecode(option.Groups[1].Value + option.Groups[2].Value) : Attr("value");
+            var option = Regex.Match(m.Value, "<option selected=\"selected\" value=\"([^\"]*)\"");
+            if (!option.Success) option = Regex.Match(m.Value, "<option value=\"([^\"]*)\"");
+            Fields[Attr("name")] = m.Value.StartsWith("<select") ? WebUtility.HtmlDecode(option.Groups[1].Value) : Attr("value");
         }
         return Html = html;
     }
 
     public async Task<HttpResponseMessage> Send(params (string, string)[] changes)
     {
-        var form = new Dictionary<string, string>(Fields);
-        foreach (var (k, v) in changes) form[k] = v;
-        return await http.PostAsync(url, new FormUrlEncodedContent(form));
+        foreach (var (k, v) in changes) Fields[k] = v;
+        var r = await http.PostAsync(url, new FormUrlEncodedContent(Fields));
+        Fields.Remove("__CALLBACKID");
+        return r;
     }
 
     public async Task<string> Post(params (string, string)[] changes)

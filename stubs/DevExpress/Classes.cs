@@ -71,7 +71,7 @@ DxControl.prototype = {
         {
             ClientScriptManager cs = control.Page.ClientScript;
             cs.RegisterClientScriptBlock(typeof(ClientScript), "dx", Script, true);
-            cs.GetCallbackEventReference(control, "''", "null", "null");
+            if (control is ICallbackEventHandler) cs.GetCallbackEventReference(control, "''", "null", "null");
             cs.RegisterStartupScript(typeof(ClientScript), control.UniqueID, "window['" + NameOf(control, clientInstanceName) + "'] = new DxControl('"
                 + control.ClientID + "', '" + control.UniqueID + "', " + (events ?? new ClientSideEvents()).ToScript() + ");", true);
         }

@@ -92,10 +92,6 @@ namespace DevExpress.Web.ASPxGridView
 
     public class ASPxGridViewTableDataCellEventArgs : EventArgs { }
 
-    public delegate void ASPxGridViewCustomCallbackEventHandler(object sender, ASPxGridViewCustomCallbackEventArgs e);
-    public delegate void ASPxGridViewClientJSPropertiesEventHandler(object sender, ASPxGridViewClientJSPropertiesEventArgs e);
-    public delegate void ASPxGridViewTableRowEventHandler(object sender, ASPxGridViewTableRowEventArgs e);
-    public delegate void ASPxGridViewTableDataCellEventHandler(object sender, ASPxGridViewTableDataCellEventArgs e);
 
     [ParseChildren(true), PersistChildren(false)]
     public class ASPxGridView : DataBoundControl, ICallbackEventHandler, INamingContainer
@@ -116,10 +112,10 @@ namespace DevExpress.Web.ASPxGridView
         public string ClientInstanceName { get; set; }
         public string FilterExpression { get; set; } = "";
 
-        public event ASPxGridViewCustomCallbackEventHandler CustomCallback;
-        public event ASPxGridViewClientJSPropertiesEventHandler CustomJSProperties;
-        public event ASPxGridViewTableRowEventHandler HtmlRowCreated;
-        public event ASPxGridViewTableDataCellEventHandler HtmlDataCellPrepared;
+        public event EventHandler<ASPxGridViewCustomCallbackEventArgs> CustomCallback;
+        public event EventHandler<ASPxGridViewClientJSPropertiesEventArgs> CustomJSProperties;
+        public event EventHandler<ASPxGridViewTableRowEventArgs> HtmlRowCreated;
+        public event EventHandler<ASPxGridViewTableDataCellEventArgs> HtmlDataCellPrepared;
 
         string StateField { get { return UniqueID + "$State"; } }
 

@@ -291,18 +291,15 @@ static class Program
             byte type = p[pos++];
             switch (type)
             {
-                case 0x26: case 0x68: case 0x6D: case 0x6F: case 0x6E:
+                case 0x26: case 0x6F:
                     {
                         pos++;
                         int n = p[pos++];
                         var v = new ReadOnlySpan<byte>(p, pos, n); pos += n;
                         if (n == 0) return null;
-                        if (type == 0x68) return v[0] != 0;
-                        if (type == 0x6D) return n == 8 ? BitConverter.ToDouble(v) : BitConverter.ToSingle(v);
                         if (type == 0x6F)
                             return new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(v)).AddMilliseconds(Math.Round(BitConverter.ToUInt32(v[4..]) / 0.3));
-                        if (type == 0x6E) return (decimal)(n == 8 ? ((long)BitConverter.ToInt32(v) << 32 | BitConverter.ToUInt32(v[4..])) : BitConverter.ToInt32(v)) / 10000m;
-                        return n switch { 1 => (int)v[0], 2 => BitConverter.ToInt16(v), 4 => BitConverter.ToInt32(v), _ => BitConverter.ToInt64(v) };
+                        return n == 8 ? BitConverter.ToInt64(v) : n == 4 ? BitConverter.ToInt32(v) : n == 2 ? BitConverter.ToInt16(v) : (object)(int)v[0];
                     }
                 case 0x6A: case 0x6C:
                     {
