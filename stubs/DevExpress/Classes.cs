@@ -41,15 +41,18 @@ DxControl.prototype = {
   El: function () { return document.getElementById(this.id); },
   PerformCallback: function (arg) { this.Send('C' + arg); },
   Send: function (arg) {
-var f = theForm, s = this;
-f.__theFormPostData = ''; f.__theFormPostCollection = []; f.WebForm_InitCallback();
-WebForm_DoCallback(this.uid, arg, function (r) { s.Done(r); }, null, function (m) { alert(m); }, true);
+    // Started after the current event: WebForm_DoCallback inside another callback's answer would answer that again.
+    var s = this;
+    setTimeout(function () {
+      __theFormPostData = ''; __theFormPostCollection = []; WebForm_InitCallback();
+      WebForm_DoCallback(s.uid, arg, function (r) { s.Done(r); }, null, function (m) { alert(m); }, true);
+    }, 0);
   },
   Done: function (r) {
-var i = r.indexOf('\u0002'), p = JSON.parse(r.substring(0, i));
-for (var k in p) this[k] = p[k];
-this.El().outerHTML = r.substring(i + 1);
-if (this.ev.EndCallback) this.ev.EndCallback(this, {});
+    var i = r.indexOf('\u0002'), p = JSON.parse(r.substring(0, i));
+    for (var k in p) this[k] = p[k];
+    this.El().outerHTML = r.substring(i + 1);
+    if (this.ev.EndCallback) this.ev.EndCallback(this, {});
   },
   Fire: function (name) { if (this.ev[name]) this.ev[name](this, {}); },
   UpdateEdit: function () { this.Send('U'); },
@@ -64,7 +67,7 @@ if (this.ev.EndCallback) this.ev.EndCallback(this, {});
 
     public static string NameOf(Control control, string clientInstanceName)
     {
-        return string.IsNullOrEmpty(clientInstanceName) ? control.ClientID : clientInstanceName;
+        return "window['" + (string.IsNullOrEmpty(clientInstanceName) ? control.ClientID : clientInstanceName) + "']";
     }
 
     public static void Register(Control control, string clientInstanceName, ClientSideEvents events)
@@ -72,7 +75,7 @@ if (this.ev.EndCallback) this.ev.EndCallback(this, {});
         ClientScriptManager cs = control.Page.ClientScript;
         cs.RegisterClientScriptBlock(typeof(ClientScript), "dx", Script, true);
         if (control is ICallbackEventHandler) cs.GetCallbackEventReference(control, "''", "null", "null");
-        cs.RegisterStartupScript(typeof(ClientScript), control.UniqueID, "window['" + NameOf(control, clientInstanceName) + "'] = new DxControl('"
+        cs.RegisterStartupScript(typeof(ClientScript), control.UniqueID, NameOf(control, clientInstanceName) + " = new DxControl('"
             + control.ClientID + "', '" + control.UniqueID + "', " + (events ?? new ClientSideEvents()).ToScript() + ");", true);
     }
 
