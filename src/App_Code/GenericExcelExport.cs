@@ -10,7 +10,7 @@ namespace BusinessLogicLayer
     {
         /// <summary>
         /// Writes the heading lines, the column names and the table's rows (then the footer lines) as an Excel
-        /// file ("2007": .xlsx, else .xls) into the folder, and sends it to the browser. Widths are in characters.
+        /// file ("2007": .xlsx, else .xls) into the folder, and sends it to the browser. Widths are in pixels.
         /// </summary>
         public void ExportToExcel(string[] types, string[] widths, string[] aligns, DataTable table, string folder, string excelVersion, string fileName, string[] headings, string[] footers)
         {
