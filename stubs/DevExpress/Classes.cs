@@ -61,8 +61,7 @@ DxControl.prototype = {
   ApplyFilter: function () { this.Send('F'); },
   Show: function () { this.El().style.display = ''; },
   Hide: function () { this.El().style.display = 'none'; },
-  GetValue: function () { return this.El().value; },
-  SetValue: function (v) { this.El().value = v; }
+  GetValue: function () { return this.El().value; }
 };";
 
     public static string NameOf(Control control, string clientInstanceName)
