@@ -142,8 +142,9 @@ end $$;
 -- fetch: the rate as the edit form shows it
 create function Insert_SpreadRates(SpreadRateId int, Segmentname varchar, Companyid varchar, AddEdit varchar)
     returns table (SpreadRates_Products char, ProductsName varchar, SpreadRates_Basis char, SpreadRates_Rate numeric,
-        SpreadRates_FromDate timestamp) language sql as $$
-    select c.SpreadRates_Products, p.Products_Name, c.SpreadRates_Basis, c.SpreadRates_Rate, c.SpreadRates_FromDate
+        SpreadRates_FromDate timestamp, SpreadRates_ProductID int) language sql as $$
+    select c.SpreadRates_Products, p.Products_Name, c.SpreadRates_Basis, c.SpreadRates_Rate, c.SpreadRates_FromDate,
+        c.SpreadRates_ProductID
     from config_spreadrates c left join Master_Products p on p.Products_ID = c.SpreadRates_ProductID
     where c.SpreadRates_ID = $1 and $4 = 'fetch' $$;
 

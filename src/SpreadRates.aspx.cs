@@ -236,9 +236,11 @@ public partial class management_Config_SpreadRates : System.Web.UI.Page, System.
         CbpAddSpreadRates.JSProperties["cpIsInsert"] = null;
         if (strData[0] == "Add")
         {
-            // Add resets the form: no product, a zero rate written with eight decimals, and today
-            // as the start date.
+            // Add resets the form: all products with no product id, a zero rate written with eight
+            // decimals, and today as the start date.
+            rbProduct.SelectedValue = "A";
             txtproductid.Text = "";
+            txtproductid_hidden.Value = "";
             txtrate.Text = "0.00000000";
             dtFromDate.Date = System.DateTime.Today;
         }
@@ -316,7 +318,7 @@ public partial class management_Config_SpreadRates : System.Web.UI.Page, System.
                 paramType[6] = "V";
                 paramSize[6] = "5";
                 paramName[7] = "SpreadRate";
-                paramValue[7] = txtrate.Text.Trim();
+                paramValue[7] = txtrate.Text.Trim().Replace(",", "");
                 paramType[7] = "V";
                 paramSize[7] = "20";
                 paramName[8] = "SpreadRateId";
@@ -390,15 +392,19 @@ public partial class management_Config_SpreadRates : System.Web.UI.Page, System.
             {
                 if (ddlrate.Tables[0].Rows.Count > 0)
                 {
-                    // "S" marks a product-specific rate. Any other value leaves the product box
-                    // empty, matching "All".
+                    // "S" marks a product-specific rate and restores the product with its id. Any
+                    // other value chooses "All" and leaves the product box empty.
                     if (Convert.ToString(ddlrate.Tables[0].Rows[0]["SpreadRates_Products"]) == "S")
                     {
+                        rbProduct.SelectedValue = "S";
                         txtproductid.Text = Convert.ToString(ddlrate.Tables[0].Rows[0]["ProductsName"]);
+                        txtproductid_hidden.Value = Convert.ToString(ddlrate.Tables[0].Rows[0]["SpreadRates_ProductID"]);
                     }
                     else
                     {
+                        rbProduct.SelectedValue = "A";
                         txtproductid.Text = "";
+                        txtproductid_hidden.Value = "";
                     }
                     ddlbrokeragetype.Value = Convert.ToString(ddlrate.Tables[0].Rows[0]["SpreadRates_Basis"]);
                     txtrate.Text = Convert.ToString(ddlrate.Tables[0].Rows[0]["SpreadRates_Rate"]);
@@ -476,8 +482,7 @@ public partial class management_Config_SpreadRates : System.Web.UI.Page, System.
                 paramType[6] = "V";
                 paramSize[6] = "5";
                 paramName[7] = "SpreadRate";
-                // Only the update path strips commas, so "1,250.5" is sent as "1250.5". The insert
-                // path sends the rate exactly as typed.
+                // Commas are stripped as on insert, so "1,250.5" is sent as "1250.5".
                 paramValue[7] = txtrate.Text.Trim().Replace(",", "");
                 paramType[7] = "V";
                 paramSize[7] = "20";

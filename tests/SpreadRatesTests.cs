@@ -55,8 +55,8 @@ public class SpreadRatesTests
         var form = await b.Callback("CbpAddSpreadRates", "CEdit~2", Customer);
         Assert.Contains("value=\"GOLDM\"", form.Replace("Gold Mini", "GOLDM"));
         Assert.Equal(("01-02-2026", "0.05000000", "P"), (b.Fields["dtFromDate"], b.Fields["txtrate"], b.Fields["ddlbrokeragetype"]));
-        Assert.Contains("Successfully Saved", await b.Callback("CbpAddSpreadRates", "CSaveUpdate~2", [.. Customer, ("rbProduct", "S"), ("txtproductid_hidden", "1"), ("txtrate", "0.07")]));
-        Assert.Contains("<td>0.07000000</td>", await b.Callback("gridSpreadRates", "C", Customer));
+        Assert.Contains("Successfully Saved", await b.Callback("CbpAddSpreadRates", "CSaveUpdate~2", [.. Customer, ("txtrate", "0.07")]));
+        Assert.Contains("<td>Specific</td><td>GOLDM</td><td>01 Feb 2026</td><td></td><td>Percentage of daily price</td><td>0.07000000</td>", await b.Callback("gridSpreadRates", "C", Customer));
     }
 
     [Fact]
