@@ -63,7 +63,7 @@ public partial class management_Master_IFS : System.Web.UI.Page
 
     protected void AssignQuery()
     {
-        IFSDataSource.SelectCommand = "select top 10 IFS_ID as Id,IFS_Name as Name,IFS_Code as Code,convert(varchar(10),IFS_DOInc,105) as DOInc,IFS_FaceValue as Face_Value,(select Currency_Name+'['+ltrim(rtrim(Currency_AlphaCode))+']' from master_currency where Currency_ID=IFS_Currency) as Currency,IFS_Units as Units_Issued,IFS_FundInvested as Fund_Invested,IFS_CurrentValue as Fund_Value,IFS_NAV as Current_NAV from Master_IFS ";
+        IFSDataSource.SelectCommand = "select IFS_ID as Id,IFS_Name as Name,IFS_Code as Code,convert(varchar(10),IFS_DOInc,105) as DOInc,IFS_FaceValue as Face_Value,(select Currency_Name+'['+ltrim(rtrim(Currency_AlphaCode))+']' from master_currency where Currency_ID=IFS_Currency) as Currency,IFS_Units as Units_Issued,IFS_FundInvested as Fund_Invested,IFS_CurrentValue as Fund_Value,IFS_NAV as Current_NAV from Master_IFS ";
         IFSGrid.DataBind();
     }
 
@@ -152,8 +152,8 @@ public partial class management_Master_IFS : System.Web.UI.Page
             cmd.Parameters.AddWithValue("@Action", "DeleteIFS");
             cmd.Parameters.AddWithValue("@IFS_ID", e.Parameters.Split('~')[1].ToString());
             cmd.Parameters.AddWithValue("@USERID", HttpContext.Current.Session["userid"]);
-            cmd.ExecuteNonQuery();
-            sqlCon.Close();
+            try { cmd.ExecuteNonQuery(); }
+            finally { sqlCon.Close(); }
             IFSGrid.DataBind();
         }
 

@@ -55,7 +55,10 @@ public class IFSTests
     }
 
     [Fact]
-    public async Task AddNewStoresTheFund() => await AddFund("Added Fund");
+    public async Task AddNewStoresTheFundPastTheTenth()
+    {
+        for (var i = 0; i < 11; i++) await AddFund("Added Fund " + i);
+    }
 
     [Fact]
     public async Task DeleteRemovesTheFund()
