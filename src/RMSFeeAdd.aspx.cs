@@ -42,7 +42,6 @@ public partial class management_RMSFeeAdd : System.Web.UI.Page, System.Web.UI.IC
         {
             ShowForm();
             txtGroup.Attributes.Add("onkeyup", "CallAjax(this,'GroupHrchyCH',event)");
-            e1 = Session["userlastsegment"].ToString();
             if (Session["userlastsegment"].ToString() == "3")
             {
                 txtGroup.Enabled = false;
@@ -54,6 +53,7 @@ public partial class management_RMSFeeAdd : System.Web.UI.Page, System.Web.UI.IC
                 lbl6.Enabled = true;
             }
         }
+        e1 = Session["userlastsegment"].ToString();
         string Segvalue = "";
         Segvalue = "<script language='javascript'>Valueseg('" + e1 + "');</script>";
         ClientScript.RegisterStartupScript(this.GetType(), "JScript", Segvalue);
@@ -103,9 +103,9 @@ public partial class management_RMSFeeAdd : System.Web.UI.Page, System.Web.UI.IC
             ddlcmpname.ClientEnabled = false;
             ddlsegment.ClientEnabled = false;
             ddlunracc.Items.Insert(0, new DevExpress.Web.ASPxEditors.ListEditItem("--Select --"));
-            ddlunracc.Value = "--Select Account--";
+            ddlunracc.Value = "--Select --";
             ddlrmainacc.Items.Insert(0, new DevExpress.Web.ASPxEditors.ListEditItem("--Select --"));
-            ddlrmainacc.Value = "--Select Account--";
+            ddlrmainacc.Value = "--Select --";
             ddlcmpname.SelectedIndex.Equals(0);
             txtSlab.Text = "";
             txtedurate.Text = "";
@@ -202,7 +202,7 @@ public partial class management_RMSFeeAdd : System.Web.UI.Page, System.Web.UI.IC
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.AddWithValue("@RMSFee_ID", int.Parse(HttpContext.Current.Session["KeyVal"].ToString()));
                 if (ddlcmpname.SelectedItem != null) { cmd.Parameters.AddWithValue("@RMSFee_CompanyID", ddlcmpname.SelectedItem.Value); } else { cmd.Parameters.AddWithValue("@RMSFee_CompanyID", ""); }
-                if (ddlsegment.Items.Count != 0) { cmd.Parameters.AddWithValue("@RMSFee_SegmentID", ddlsegment.SelectedItem.Value); } else { cmd.Parameters.AddWithValue("@RMSFee_SegmentID", ""); }
+                if (ddlsegment.SelectedItem != null) { cmd.Parameters.AddWithValue("@RMSFee_SegmentID", ddlsegment.SelectedItem.Value); } else { cmd.Parameters.AddWithValue("@RMSFee_SegmentID", ""); }
 
                 if (txtGroup_hidden.Text != "") { cmd.Parameters.AddWithValue("@RMSFee_ChargeGroup", txtGroup_hidden.Text.ToString()); } else { cmd.Parameters.AddWithValue("@RMSFee_ChargeGroup", ""); }
                 if (Dateedit.Value != null) { cmd.Parameters.AddWithValue("@RMSFee_DateFrom", Dateedit.Value); } else { cmd.Parameters.AddWithValue("@RMSFee_DateFrom", ""); }
@@ -262,7 +262,7 @@ public partial class management_RMSFeeAdd : System.Web.UI.Page, System.Web.UI.IC
                         cmd = new System.Data.SqlClient.SqlCommand("RMSFee_Insert", sqlConnection);
                         cmd.CommandType = CommandType.StoredProcedure;
                         if (ddlcmpname.SelectedItem != null) { cmd.Parameters.AddWithValue("@RMSFee_CompanyID", ddlcmpname.SelectedItem.Value); } else { cmd.Parameters.AddWithValue("@RMSFee_CompanyID", ""); }
-                        if (ddlsegment.Items.Count != 0) { cmd.Parameters.AddWithValue("@RMSFee_SegmentID", ddlsegment.SelectedItem.Value); } else { cmd.Parameters.AddWithValue("@RMSFee_SegmentID", ""); }
+                        if (ddlsegment.SelectedItem != null) { cmd.Parameters.AddWithValue("@RMSFee_SegmentID", ddlsegment.SelectedItem.Value); } else { cmd.Parameters.AddWithValue("@RMSFee_SegmentID", ""); }
 
                         if (txtGroup_hidden.Text != "") { cmd.Parameters.AddWithValue("@RMSFee_ChargeGroup", txtGroup_hidden.Text.ToString()); } else { cmd.Parameters.AddWithValue("@RMSFee_ChargeGroup", ""); }
                         if (Dateedit.Value != null) { cmd.Parameters.AddWithValue("@RMSFee_DateFrom", Dateedit.Value); } else { cmd.Parameters.AddWithValue("@RMSFee_DateFrom", ""); }
@@ -290,6 +290,7 @@ public partial class management_RMSFeeAdd : System.Web.UI.Page, System.Web.UI.IC
             }
             catch
             {
+                ClientScript.RegisterStartupScript(GetType(), "JScript22", "<script>ALERT('The fee could not be saved.');</script>");
             }
         }
     }

@@ -8,7 +8,7 @@ public class RMSFeeTests
         var b = await Browser.SignIn();
         var html = await b.Get("RMSFeeAdd.aspx?id=ADD");
         Assert.Equal(("COR0000001", "3", DateTime.Today.ToString("dd-MM-yyyy")), (b.Fields["ddlcmpname"], b.Fields["ddlsegment"], b.Fields["Dateedit"]));
-        Assert.Contains("<option value=\"--Select --\">--Select --</option>\n\t<option value=\"SYSTM00001\">", html.Replace("\r", ""));
+        Assert.Contains("<option selected=\"selected\" value=\"--Select --\">--Select --</option>\n\t<option value=\"SYSTM00001\">", html.Replace("\r", ""));
         Assert.True(b.Fields.ContainsKey("txtGroup"));
         var fo = await Browser.SignIn("fodesk", "fo123");
         await fo.Get("RMSFeeAdd.aspx?id=ADD");
@@ -23,6 +23,7 @@ public class RMSFeeTests
         (string, string)[] fee = [("Dateedit", "20-12-2026"), ("txtAmount", "40"), ("txtSlab", "5000"), ("ddltaxapp", "N"), ("txtGroup", "Retail Charges[CG001]"), ("txtGroup_hidden", "CG001"), ("Button1", "Save")];
         Assert.Contains("winclose();", await b.Post(fee));
         Assert.Contains("ALERT('');", await b.Post(fee));
+        Assert.Contains("ALERT('The fee could not be saved.');", await b.Post([.. fee, ("Dateedit", "21-12-2026"), ("txtSlab", "five")]));
         var id = Database.Query("select RMSFee_ID from Config_RMSFee where RMSFee_DateFrom = '2026-12-20' and RMSFee_Amount = 40 and RMSFee_Slab = 5000 and RMSFee_SrvTax = 'N' and RMSFee_SegmentID = 3");
         await b.Get("RMSFeeAdd.aspx?id=" + id);
         Assert.Equal(("40.00", "Retail Charges[CG001]", "CG001"), (b.Fields["txtAmount"], b.Fields["txtGroup"], b.Fields["txtGroup_hidden"]));
