@@ -65,20 +65,18 @@ public partial class management_Sttcmiframe : System.Web.UI.Page
             this.ViewState["UploadPath"] = Server.MapPath(ConfigurationManager.AppSettings["SaveCSV"].ToString() + sStoredFile);
             OFDSelectFile.PostedFile.SaveAs(this.ViewState["UploadPath"].ToString());
 
-            System.IO.FileInfo fassets = new System.IO.FileInfo(this.ViewState["UploadPath"].ToString());
+            System.IO.FileInfo uploadedFile = new System.IO.FileInfo(this.ViewState["UploadPath"].ToString());
             path = System.IO.Path.Combine(ConfigurationManager.AppSettings["SaveCSVsql"], sStoredFile);
-            this.ViewState["path"] = path.ToString();
-
-            fassets = new System.IO.FileInfo(this.ViewState["UploadPath"].ToString());
+            this.ViewState["path"] = path;
 
             if (rdBtnmencodecsv.Checked)
             {
                 string line;
-                using (System.IO.StreamReader file = new System.IO.StreamReader(fassets.ToString()))
+                using (System.IO.StreamReader file = new System.IO.StreamReader(uploadedFile.ToString()))
                 {
                     while ((line = file.ReadLine()) != null)
                     {
-                        arr = line.ToString().Split(new string[] { "," }, StringSplitOptions.None);
+                        arr = line.Split(new string[] { "," }, StringSplitOptions.None);
 
                         if (arr[0] == "20")
                         {
@@ -99,14 +97,13 @@ public partial class management_Sttcmiframe : System.Web.UI.Page
                 sw.Close();
                 if (Session["userid"] != null)
                 {
-                    DBEngine dboBJ = new DBEngine(ConfigurationSettings.AppSettings["DBConnectionDefault"]);
                     ClearArray();
                     InputName[0] = "Module"; InputName[1] = "Date"; InputName[2] = "ModifyUser"; InputName[3] = "ExcSegmt"; InputName[4] = "Companyid"; InputName[5] = "FilePath";
 
 
                     InputType[0] = "V"; InputType[1] = "D"; InputType[2] = "I"; InputType[3] = "I"; InputType[4] = "C"; InputType[5] = "V";
 
-                    InputValue[0] = "Select_Stt_ByDate"; InputValue[1] = Convert.ToDateTime(arr[1]).ToString(); ; InputValue[2] = Session["userid"].ToString(); InputValue[3] = HttpContext.Current.Session["usersegid"].ToString().Trim(); InputValue[4] = HttpContext.Current.Session["LastCompany"].ToString().Trim(); InputValue[5] = path.ToString().Trim();
+                    InputValue[0] = "Select_Stt_ByDate"; InputValue[1] = Convert.ToDateTime(arr[1]).ToString(); InputValue[2] = Session["userid"].ToString(); InputValue[3] = HttpContext.Current.Session["usersegid"].ToString().Trim(); InputValue[4] = HttpContext.Current.Session["LastCompany"].ToString().Trim(); InputValue[5] = path.Trim();
                     Session["TmpDate"] = Convert.ToDateTime(arr[1]).ToString();
                     DataTable susDT = SQLProcedures.SelectProcedureArr("SP_INSUP_STTCMCSV", InputName, InputType, InputValue);
 
@@ -125,7 +122,7 @@ public partial class management_Sttcmiframe : System.Web.UI.Page
 
                         InputType[0] = "V"; InputType[1] = "D"; InputType[2] = "I"; InputType[3] = "I"; InputType[4] = "C"; InputType[5] = "V";
 
-                        InputValue[0] = "InsertSTTCMDataCSV"; InputValue[1] = Convert.ToDateTime(arr[1]).ToString(); ; InputValue[2] = Session["userid"].ToString(); InputValue[3] = HttpContext.Current.Session["usersegid"].ToString().Trim(); InputValue[4] = HttpContext.Current.Session["LastCompany"].ToString().Trim(); InputValue[5] = path.ToString().Trim();
+                        InputValue[0] = "InsertSTTCMDataCSV"; InputValue[1] = Convert.ToDateTime(arr[1]).ToString(); InputValue[2] = Session["userid"].ToString(); InputValue[3] = HttpContext.Current.Session["usersegid"].ToString().Trim(); InputValue[4] = HttpContext.Current.Session["LastCompany"].ToString().Trim(); InputValue[5] = path.Trim();
 
                         SQLProcedures.SelectProcedureArr("SP_INSUP_STTCMCSV", InputName, InputType, InputValue);
                         importstatus.Text = "File " + sFile + "Successfully Uploaded<br>";
@@ -139,15 +136,13 @@ public partial class management_Sttcmiframe : System.Web.UI.Page
 
         catch (Exception ex)
         {
-            importstatus.Text = ex.Message.ToString() + "<br>";
+            importstatus.Text = ex.Message + "<br>";
             importstatus.Text += "Error importing. Please try again";
         }
     }
 
     protected void btnYes_Click(object sender, EventArgs e)
     {
-
-        DBEngine dboBJY = new DBEngine(ConfigurationSettings.AppSettings["DBConnectionDefault"]);
 
          ClearArray();
 
