@@ -1,4 +1,4 @@
-#region NameSpaces﻿
+#region NameSpaces
 using System;
 using System.Web;
 using System.Data;
@@ -16,8 +16,8 @@ public partial class management_RMSFeeAdd : System.Web.UI.Page, System.Web.UI.IC
     private string data;
     private string ar2;
     private string ar1;
-    private string e1;
-    private string[,] r1;
+    private string lastSegment;
+    private string[,] groupName;
     private string createdate;
     private string createuser;
     private string lastmodifyuser;
@@ -53,9 +53,8 @@ public partial class management_RMSFeeAdd : System.Web.UI.Page, System.Web.UI.IC
                 lbl6.Enabled = true;
             }
         }
-        e1 = Session["userlastsegment"].ToString();
-        string Segvalue = "";
-        Segvalue = "<script language='javascript'>Valueseg('" + e1 + "');</script>";
+        lastSegment = Session["userlastsegment"].ToString();
+        string Segvalue = "<script language='javascript'>Valueseg('" + lastSegment + "');</script>";
         ClientScript.RegisterStartupScript(this.GetType(), "JScript", Segvalue);
         String cbReference = Page.ClientScript.GetCallbackEventReference(this, "arg", "ReceiveServerData", "context");
         String callbackScript = "function CallServer(arg, context){ " + cbReference + ";}";
@@ -90,7 +89,6 @@ public partial class management_RMSFeeAdd : System.Web.UI.Page, System.Web.UI.IC
     }
     private void ShowForm()
     {
-        string Typeval = Request.QueryString["id"].ToString();
         if (Request.QueryString["id"].Contains("ADD"))//For Add
         {
             ddlcmpname.Value = Session["LastCompany"].ToString();
@@ -139,7 +137,6 @@ public partial class management_RMSFeeAdd : System.Web.UI.Page, System.Web.UI.IC
             }
             ddlsegment.ClientEnabled = false;
             ddlcmpname.Value = data[0, 0];
-            string ssssegg = data[0, 1].ToString().Trim();
             ddlsegment.Value = data[0, 1].Trim();
             ddlcmpname.ClientEnabled = false;
             if (data[0, 2] != "")
@@ -157,14 +154,14 @@ public partial class management_RMSFeeAdd : System.Web.UI.Page, System.Web.UI.IC
             cmbcharge.SelectedValue = data[0, 6];
 
 
-            if (data[0, 7].ToString().Trim() == "")
+            if (data[0, 7].Trim() == "")
             {
                 txtGroup.Text = "";
             }
             else
             {
-                r1 = oDBEngine.GetFieldValue("Master_ChargeGroup", "(isnull(ChargeGroup_Name,''))+'[' + ChargeGroup_Code+']'as d", "ChargeGroup_Type='2'and ChargeGroup_Code='" + data[0, 7].Replace("'", "''") + "'", 1);
-                txtGroup.Text = r1[0, 0];
+                groupName = oDBEngine.GetFieldValue("Master_ChargeGroup", "(isnull(ChargeGroup_Name,''))+'[' + ChargeGroup_Code+']'as d", "ChargeGroup_Type='2'and ChargeGroup_Code='" + data[0, 7].Replace("'", "''") + "'", 1);
+                txtGroup.Text = groupName[0, 0];
                 txtGroup_hidden.Text = data[0, 7];
             }
             txtedurate.Text = "";
@@ -174,7 +171,6 @@ public partial class management_RMSFeeAdd : System.Web.UI.Page, System.Web.UI.IC
     protected void Button1_Click(object sender, EventArgs e)
     {
 
-        int creator  = Convert.ToInt32(HttpContext.Current.Session["userid"].ToString());
         createuser = HttpContext.Current.Session["userid"].ToString();
         if (int.Parse(HttpContext.Current.Session["KeyVal"].ToString()) != 0)
         {
@@ -204,11 +200,11 @@ public partial class management_RMSFeeAdd : System.Web.UI.Page, System.Web.UI.IC
                 if (ddlcmpname.SelectedItem != null) { cmd.Parameters.AddWithValue("@RMSFee_CompanyID", ddlcmpname.SelectedItem.Value); } else { cmd.Parameters.AddWithValue("@RMSFee_CompanyID", ""); }
                 if (ddlsegment.SelectedItem != null) { cmd.Parameters.AddWithValue("@RMSFee_SegmentID", ddlsegment.SelectedItem.Value); } else { cmd.Parameters.AddWithValue("@RMSFee_SegmentID", ""); }
 
-                if (txtGroup_hidden.Text != "") { cmd.Parameters.AddWithValue("@RMSFee_ChargeGroup", txtGroup_hidden.Text.ToString()); } else { cmd.Parameters.AddWithValue("@RMSFee_ChargeGroup", ""); }
+                if (txtGroup_hidden.Text != "") { cmd.Parameters.AddWithValue("@RMSFee_ChargeGroup", txtGroup_hidden.Text); } else { cmd.Parameters.AddWithValue("@RMSFee_ChargeGroup", ""); }
                 if (Dateedit.Value != null) { cmd.Parameters.AddWithValue("@RMSFee_DateFrom", Dateedit.Value); } else { cmd.Parameters.AddWithValue("@RMSFee_DateFrom", ""); }
 
-                if (txtSlab.Text != "") { cmd.Parameters.AddWithValue("@RMSFee_Slab", Convert.ToDecimal(txtSlab.Text.ToString())); } else { cmd.Parameters.AddWithValue("@RMSFee_Slab", Convert.ToDecimal("0")); }
-                if (txtAmount.Text != "") { cmd.Parameters.AddWithValue("@RMSFee_Amount", Convert.ToDecimal(txtAmount.Text.ToString())); } else { cmd.Parameters.AddWithValue("@RMSFee_Amount", Convert.ToDecimal("0")); }
+                if (txtSlab.Text != "") { cmd.Parameters.AddWithValue("@RMSFee_Slab", Convert.ToDecimal(txtSlab.Text)); } else { cmd.Parameters.AddWithValue("@RMSFee_Slab", Convert.ToDecimal("0")); }
+                if (txtAmount.Text != "") { cmd.Parameters.AddWithValue("@RMSFee_Amount", Convert.ToDecimal(txtAmount.Text)); } else { cmd.Parameters.AddWithValue("@RMSFee_Amount", Convert.ToDecimal("0")); }
 
 
 
@@ -232,21 +228,21 @@ public partial class management_RMSFeeAdd : System.Web.UI.Page, System.Web.UI.IC
         {
             try
             {
-                string g = "";
+                string dateCheck = "";
 
                 DataTable dtcc = oDBEngine.GetDataTable("select RMSFee_DateFrom from Config_RMSFee where RMSFee_SegmentID='" + Session["Usersegid"].ToString().Replace("'", "''") + "' and RMSFee_CompanyID='" + Session["LastCompany"].ToString().Replace("'", "''") + "' " +
-                    "and RMSFee_ChargeGroup='" + txtGroup_hidden.Text.ToString().Replace("'", "''") + "' ");
+                    "and RMSFee_ChargeGroup='" + txtGroup_hidden.Text.Replace("'", "''") + "' ");
                 for (int ij = 0; ij < dtcc.Rows.Count; ij++)
                 {
-                    if (dtcc.Rows[ij]["RMSFee_DateFrom"].ToString() == Convert.ToString(Dateedit.Value).ToString())
+                    if (dtcc.Rows[ij]["RMSFee_DateFrom"].ToString() == Convert.ToString(Dateedit.Value))
                     {
-                        g = "checked";
+                        dateCheck = "checked";
                         ClientScript.RegisterStartupScript(GetType(), "JScript21", "<script>ALERT('');</script>");
                         break;
 
                     }
                 }
-                if (g != "checked")
+                if (dateCheck != "checked")
                 {
                     ddlsegment.Enabled = true;
                     ddlunrsubacc.Enabled = true;
@@ -264,11 +260,11 @@ public partial class management_RMSFeeAdd : System.Web.UI.Page, System.Web.UI.IC
                         if (ddlcmpname.SelectedItem != null) { cmd.Parameters.AddWithValue("@RMSFee_CompanyID", ddlcmpname.SelectedItem.Value); } else { cmd.Parameters.AddWithValue("@RMSFee_CompanyID", ""); }
                         if (ddlsegment.SelectedItem != null) { cmd.Parameters.AddWithValue("@RMSFee_SegmentID", ddlsegment.SelectedItem.Value); } else { cmd.Parameters.AddWithValue("@RMSFee_SegmentID", ""); }
 
-                        if (txtGroup_hidden.Text != "") { cmd.Parameters.AddWithValue("@RMSFee_ChargeGroup", txtGroup_hidden.Text.ToString()); } else { cmd.Parameters.AddWithValue("@RMSFee_ChargeGroup", ""); }
+                        if (txtGroup_hidden.Text != "") { cmd.Parameters.AddWithValue("@RMSFee_ChargeGroup", txtGroup_hidden.Text); } else { cmd.Parameters.AddWithValue("@RMSFee_ChargeGroup", ""); }
                         if (Dateedit.Value != null) { cmd.Parameters.AddWithValue("@RMSFee_DateFrom", Dateedit.Value); } else { cmd.Parameters.AddWithValue("@RMSFee_DateFrom", ""); }
 
-                        if (txtSlab.Text != "") { cmd.Parameters.AddWithValue("@RMSFee_Slab", Convert.ToDecimal(txtSlab.Text.ToString())); } else { cmd.Parameters.AddWithValue("@RMSFee_Slab", Convert.ToDecimal("0")); }
-                        if (txtAmount.Text != "") { cmd.Parameters.AddWithValue("@RMSFee_Amount", Convert.ToDecimal(txtAmount.Text.ToString())); } else { cmd.Parameters.AddWithValue("@RMSFee_Amount", Convert.ToDecimal("0")); }
+                        if (txtSlab.Text != "") { cmd.Parameters.AddWithValue("@RMSFee_Slab", Convert.ToDecimal(txtSlab.Text)); } else { cmd.Parameters.AddWithValue("@RMSFee_Slab", Convert.ToDecimal("0")); }
+                        if (txtAmount.Text != "") { cmd.Parameters.AddWithValue("@RMSFee_Amount", Convert.ToDecimal(txtAmount.Text)); } else { cmd.Parameters.AddWithValue("@RMSFee_Amount", Convert.ToDecimal("0")); }
 
 
 
@@ -299,11 +295,10 @@ public partial class management_RMSFeeAdd : System.Web.UI.Page, System.Web.UI.IC
 
     void System.Web.UI.ICallbackEventHandler.RaiseCallbackEvent(String eventArgument)
     {
-        string Args = eventArgument.ToString();
-        string[] ArData = Args.Split('~');
+        string[] ArData = eventArgument.Split('~');
         if (ArData[0] == "AccRel")
         {
-            Session["Key"] = ArData[1].ToString();
+            Session["Key"] = ArData[1];
             DT = oDBEngine.GetDataTable(" Master_MainAccount ", "MainAccount_SubLedgerType", "MainAccount_AccountCode='" + ArData[1].Replace("'", "''") + "'");
             if (DT.Rows.Count > 0)
             {
@@ -319,7 +314,7 @@ public partial class management_RMSFeeAdd : System.Web.UI.Page, System.Web.UI.IC
         }
         if (ArData[0] == "AccUnRel")
         {
-            Session["Key"] = ArData[1].ToString();
+            Session["Key"] = ArData[1];
             DT = oDBEngine.GetDataTable(" Master_MainAccount ", "MainAccount_SubLedgerType", " MainAccount_AccountCode='" + ArData[1].Replace("'", "''") + "'");
             if (DT.Rows.Count > 0)
             {
@@ -335,7 +330,7 @@ public partial class management_RMSFeeAdd : System.Web.UI.Page, System.Web.UI.IC
         }
         if (ArData[0] == "Trancharge")
         {
-            Session["Key"] = ArData[1].ToString();
+            Session["Key"] = ArData[1];
             DT = oDBEngine.GetDataTable(" Master_MainAccount ", "MainAccount_SubLedgerType", " MainAccount_AccountCode='" + ArData[1].Replace("'", "''") + "'");
             if (DT.Rows.Count > 0)
             {
@@ -351,7 +346,7 @@ public partial class management_RMSFeeAdd : System.Web.UI.Page, System.Web.UI.IC
         }
         if (ArData[0] == "Segment")
         {
-            Session["Key"] = ArData[1].ToString();
+            Session["Key"] = ArData[1];
             if (Session["userlastsegment"].ToString() == "9" || Session["userlastsegment"].ToString() == "10")
             {
                 DT = oDBEngine.GetDataTable("tbl_master_companyDp", "dp_dpid", "dp_companyId='" + ArData[1].Replace("'", "''") + "'");
