@@ -190,7 +190,7 @@ public partial class management_Config_SpreadRates : System.Web.UI.Page, System.
     /// </summary>
     protected void gridSpreadRates_CustomCallback(object sender, DevExpress.Web.ASPxGridView.ASPxGridViewCustomCallbackEventArgs e)
     {
-        string strData = e.Parameters.ToString();
+        string strData = e.Parameters;
         if (txtCustomer.Text.Trim() != "" && txtCustomer_hidden.Value != "")
         {
             sqlSpreadRates.SelectCommand = "select SpreadRates_ID,SpreadRates_Type,SpreadRates_CustomerID, case when SpreadRates_Products='A' then 'All' else 'Specific' end as SpreadRates_Products,SpreadRates_ProductID,convert(varchar,SpreadRates_FromDate,106) as SpreadRates_FromDate,Convert(varchar,SpreadRates_ToDate,106) as SpreadRates_ToDate,case when SpreadRates_Basis='F' then 'Fixed per lot' else 'Percentage of daily price' end as SpreadRatesBasis,SpreadRates_Rate,Products_ShortName  from config_spreadrates left outer join Master_Products on SpreadRates_ProductID=Products_ID where SpreadRates_CustomerID=@CustomerGroupID";
@@ -269,7 +269,7 @@ public partial class management_Config_SpreadRates : System.Web.UI.Page, System.
                 String[] paramType = new String[11];
                 String[] paramValue = new String[11];
                 String[] paramSize = new String[11];
-                Int32 lngretunvalue;
+                Int32 lngReturnValue;
                 paramName[0] = "CustomerGroupId";
                 if (rbbrk.SelectedIndex == 0)
                 {
@@ -336,15 +336,15 @@ public partial class management_Config_SpreadRates : System.Web.UI.Page, System.
                 paramValue[10] = HttpContext.Current.Session["UserID"].ToString();
                 paramType[10] = "I";
                 paramSize[10] = "";
-                lngretunvalue = BusinessLogicLayer.SQLProcedures.Execute_Return_StoreProcedure("Insert_SpreadRates", paramName, paramType, paramValue, paramSize);
+                lngReturnValue = BusinessLogicLayer.SQLProcedures.Execute_Return_StoreProcedure("Insert_SpreadRates", paramName, paramType, paramValue, paramSize);
                 
                 // The procedure's result decides the message: 2 means saved, 1 means the rate
                 // already exists, and any other value means failure.
-                if (lngretunvalue == 2)
+                if (lngReturnValue == 2)
                 {
                     CbpAddSpreadRates.JSProperties["cpIsInsert"] = "Successfully Saved";
                 }
-                else if (lngretunvalue == 1)
+                else if (lngReturnValue == 1)
                 {
                     CbpAddSpreadRates.JSProperties["cpIsInsert"] = "Already Exists";
                 }
@@ -367,7 +367,7 @@ public partial class management_Config_SpreadRates : System.Web.UI.Page, System.
             String[] paramType = new String[4];
             String[] paramValue = new String[4];
             String[] paramSize = new String[4];
-            DataSet ddlrate;
+            DataSet dsRate;
             paramName[0] = "SpreadRateId";
             paramValue[0] = strData[1];
             paramType[0] = "I";
@@ -387,18 +387,18 @@ public partial class management_Config_SpreadRates : System.Web.UI.Page, System.
             // The fetch uses the same procedure as save, chosen by AddEdit = "fetch". Here it
             // returns a DataSet rather than a code. Segmentname is empty when the session segment
             // id is not in the Page_Load list.
-            ddlrate = BusinessLogicLayer.SQLProcedures.SelectProcedureArrDS("Insert_SpreadRates", paramName, paramType, paramValue);
-            if (ddlrate != null)
+            dsRate = BusinessLogicLayer.SQLProcedures.SelectProcedureArrDS("Insert_SpreadRates", paramName, paramType, paramValue);
+            if (dsRate != null)
             {
-                if (ddlrate.Tables[0].Rows.Count > 0)
+                if (dsRate.Tables[0].Rows.Count > 0)
                 {
                     // "S" marks a product-specific rate and restores the product with its id. Any
                     // other value chooses "All" and leaves the product box empty.
-                    if (Convert.ToString(ddlrate.Tables[0].Rows[0]["SpreadRates_Products"]) == "S")
+                    if (Convert.ToString(dsRate.Tables[0].Rows[0]["SpreadRates_Products"]) == "S")
                     {
                         rbProduct.SelectedValue = "S";
-                        txtproductid.Text = Convert.ToString(ddlrate.Tables[0].Rows[0]["ProductsName"]);
-                        txtproductid_hidden.Value = Convert.ToString(ddlrate.Tables[0].Rows[0]["SpreadRates_ProductID"]);
+                        txtproductid.Text = Convert.ToString(dsRate.Tables[0].Rows[0]["ProductsName"]);
+                        txtproductid_hidden.Value = Convert.ToString(dsRate.Tables[0].Rows[0]["SpreadRates_ProductID"]);
                     }
                     else
                     {
@@ -406,10 +406,10 @@ public partial class management_Config_SpreadRates : System.Web.UI.Page, System.
                         txtproductid.Text = "";
                         txtproductid_hidden.Value = "";
                     }
-                    ddlbrokeragetype.Value = Convert.ToString(ddlrate.Tables[0].Rows[0]["SpreadRates_Basis"]);
-                    txtrate.Text = Convert.ToString(ddlrate.Tables[0].Rows[0]["SpreadRates_Rate"]);
+                    ddlbrokeragetype.Value = Convert.ToString(dsRate.Tables[0].Rows[0]["SpreadRates_Basis"]);
+                    txtrate.Text = Convert.ToString(dsRate.Tables[0].Rows[0]["SpreadRates_Rate"]);
                     // The date goes through a string, so parsing depends on the server culture.
-                    dtFromDate.Date = Convert.ToDateTime(Convert.ToString(ddlrate.Tables[0].Rows[0]["SpreadRates_FromDate"]));
+                    dtFromDate.Date = Convert.ToDateTime(Convert.ToString(dsRate.Tables[0].Rows[0]["SpreadRates_FromDate"]));
                 }
             }
         }
@@ -436,7 +436,7 @@ public partial class management_Config_SpreadRates : System.Web.UI.Page, System.
                 String[] paramType = new String[11];
                 String[] paramValue = new String[11];
                 String[] paramSize = new String[11];
-                Int32 lngretunvalue;
+                Int32 lngReturnValue;
                 paramName[0] = "CustomerGroupId";
                 if (rbbrk.SelectedIndex == 0)
                 {
@@ -498,13 +498,13 @@ public partial class management_Config_SpreadRates : System.Web.UI.Page, System.
                 paramValue[10] = HttpContext.Current.Session["UserID"].ToString();
                 paramType[10] = "I";
                 paramSize[10] = "";
-                lngretunvalue = BusinessLogicLayer.SQLProcedures.Execute_Return_StoreProcedure("Insert_SpreadRates", paramName, paramType, paramValue, paramSize);
+                lngReturnValue = BusinessLogicLayer.SQLProcedures.Execute_Return_StoreProcedure("Insert_SpreadRates", paramName, paramType, paramValue, paramSize);
                 // Uses the same return-code mapping as insert.
-                if (lngretunvalue == 2)
+                if (lngReturnValue == 2)
                 {
                     CbpAddSpreadRates.JSProperties["cpIsInsert"] = "Successfully Saved";
                 }
-                else if (lngretunvalue == 1)
+                else if (lngReturnValue == 1)
                 {
                     CbpAddSpreadRates.JSProperties["cpIsInsert"] = "Already Exists";
                 }
@@ -522,17 +522,17 @@ public partial class management_Config_SpreadRates : System.Web.UI.Page, System.
         }
         if (strData[0] == "Delete")
         {
-            Int32 lngretunvalue = 0;
+            Int32 lngReturnValue = 0;
             Int32 spreadRateId;
             // The id must parse as an integer before it is appended to the where clause. A
             // non-numeric id skips the delete and leaves the count at 0.
             if (Int32.TryParse(strData[1], out spreadRateId))
             {
-                lngretunvalue = oDBEngine.DeleteValue("config_spreadrates", "SpreadRates_ID=" + spreadRateId);
+                lngReturnValue = oDBEngine.DeleteValue("config_spreadrates", "SpreadRates_ID=" + spreadRateId);
             }
             // Treated as rows affected: zero means nothing was removed, and the failure message is
             // shown.
-            if (lngretunvalue > 0)
+            if (lngReturnValue > 0)
             {
                 CbpAddSpreadRates.JSProperties["cpIsInsert"] = "Successfully Deleted";
             }
