@@ -34,7 +34,7 @@ public partial class management_Master_IFS : System.Web.UI.Page
             string strCustomerCode = string.Empty;
             if (System.Configuration.ConfigurationManager.AppSettings["CustomerCode"] != null)
             {
-                strCustomerCode = System.Configuration.ConfigurationManager.AppSettings["CustomerCode"].ToString();
+                strCustomerCode = System.Configuration.ConfigurationManager.AppSettings["CustomerCode"];
                 if (strCustomerCode == "1")
                 {
                     IFSGrid.Columns["Code"].Visible = false;
@@ -127,7 +127,7 @@ public partial class management_Master_IFS : System.Web.UI.Page
         if (e.Parameters.Contains("ClientInfo"))
         {
             string ClientInfo = e.Parameters.Split('~')[1];
-            ds = Procedure(ClientInfo);
+            ds = FetchClientInfo(ClientInfo);
             Session["dsFetch"] = null;
             oGenericMethod = new GenericMethod();
             if (!oGenericMethod.isObjNull("DS", ds, 1))
@@ -142,7 +142,7 @@ public partial class management_Master_IFS : System.Web.UI.Page
         }
 
 
-        if (e.Parameters.Split('~')[0].ToString() == "Delete")
+        if (e.Parameters.Split('~')[0] == "Delete")
         {
             string reqconnectStr = System.Configuration.ConfigurationSettings.AppSettings["DBConnectionDefault"];
             SqlConnection sqlCon = new SqlConnection(reqconnectStr);
@@ -150,7 +150,7 @@ public partial class management_Master_IFS : System.Web.UI.Page
             SqlCommand cmd = new SqlCommand("PRC_IFSINSERTUPDATEFETCHDELETE", sqlCon);
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.AddWithValue("@Action", "DeleteIFS");
-            cmd.Parameters.AddWithValue("@IFS_ID", e.Parameters.Split('~')[1].ToString());
+            cmd.Parameters.AddWithValue("@IFS_ID", e.Parameters.Split('~')[1]);
             cmd.Parameters.AddWithValue("@USERID", HttpContext.Current.Session["userid"]);
             try { cmd.ExecuteNonQuery(); }
             finally { sqlCon.Close(); }
@@ -159,7 +159,7 @@ public partial class management_Master_IFS : System.Web.UI.Page
 
 
     }
-    private DataSet Procedure(string Client)
+    private DataSet FetchClientInfo(string Client)
     {
         string[] param = { "WhichCall", "AllClientOrUCC", "CompanyID" };
         string[] strType = { "V", "V", "V" };
@@ -169,9 +169,8 @@ public partial class management_Master_IFS : System.Web.UI.Page
     }
     protected void btnExcelExport_Click(object sender, EventArgs e)
     {
-        strheading = "Export DateTime : " + oDBEngine.GetDate(113).ToString() + " ; ";
-        DataSet Ds = new DataSet();
-        Ds = (DataSet)Session["dsFetch"];
+        strheading = "Export DateTime : " + oDBEngine.GetDate(113) + " ; ";
+        DataSet Ds = (DataSet)Session["dsFetch"];
         ExportToExcel_Generic(Ds.Tables[0], "2007");
     }
 
@@ -181,15 +180,15 @@ public partial class management_Master_IFS : System.Web.UI.Page
         oGenericMethod = new GenericMethod();
         GenericExcelExport oGenericExcelExport = new GenericExcelExport();
         String filePath = "";
-        string date = oDBEngine.GetDate(113).ToString();
-        string DateTime = date.Replace(":", "");
-        DateTime = DateTime.Replace(" ", "");
+        string date = oDBEngine.GetDate(113);
+        string fileDateTime = date.Replace(":", "");
+        fileDateTime = fileDateTime.Replace(" ", "");
         DataTable dt = oDBEngine.GetDataTable("tbl_master_company", "cmp_Name", " cmp_internalId='" + HttpContext.Current.Session["LastCompany"].ToString() + "'");
         string[] strHead = new string[3];
         strHead[0] = strheading;
         strHead[1] = dt.Rows[0][0].ToString() + " - " + HttpContext.Current.Session["Segmentname"].ToString();
         strHead[2] = "Client Information";
-        string FileName = "ClientInfo_" + DateTime;
+        string FileName = "ClientInfo_" + fileDateTime;
         oGenericMethod.IsDirectoryExist("~/Documents/ClientInfo/", true);
         filePath = "~/Documents/ClientInfo/";
         string[] strHeadType = { "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V", "V" };
